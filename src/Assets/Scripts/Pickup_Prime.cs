@@ -1,0 +1,38 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Pickup_Prime : MonoBehaviour //pickup to increase primer expanse speed
+{
+    public float RespawnTime = 10f; //delay before pickup respawns
+    void OnTriggerEnter(Collider other) //a player first strikes object
+    {
+        if (other.CompareTag("P1") || other.CompareTag("P2"))  //if P1 or P2
+        {
+            //give player increase in primer expanse
+            if (other.GetComponent<PlayerControls>().ExpanseRate < 25f) //as long as primer expanse does not exceed 25
+            {
+                other.GetComponent<PlayerControls>().ExpanseRate += 5f;
+            }
+
+            else
+            {
+
+            }
+
+            //disable collider and renderer
+            GetComponent<BoxCollider>().enabled = false;
+            GetComponent<MeshRenderer>().enabled = false;
+
+            StartCoroutine(Respawn());
+        }
+    }
+    //after a delay, respawn object
+    IEnumerator Respawn()
+    {
+        yield return new WaitForSeconds(RespawnTime); //delay
+
+        GetComponent<BoxCollider>().enabled = true; //enable collider and renderer
+        GetComponent<MeshRenderer>().enabled = true;
+    }
+}
